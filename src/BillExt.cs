@@ -8,6 +8,10 @@ using System.Runtime.CompilerServices;
 
 namespace LimitlessSelectionCont
 {
+    public enum LSC_PutToMode { Vanilla, NearestStorage }
+
+    public enum LSC_TakeFromMode { Any, Zone, Group }
+
     public sealed class LSC_BillExtData
     {
         public LSC_PutToMode putToMode = LSC_PutToMode.Vanilla;

@@ -17,10 +17,12 @@ namespace LimitlessSelectionCont
         static Type _designatorType;
         static MethodInfo _getSelectingSingleCell;
 
+        // Harmony throws on a null target, so the class is skipped when AllowTool is absent.
+        static bool Prepare() => AccessTools.TypeByName("AllowTool.Designator_SelectSimilar") != null;
+
         static MethodBase TargetMethod()
         {
             _designatorType = AccessTools.TypeByName("AllowTool.Designator_SelectSimilar");
-            // Returning null when the type is absent leaves nothing to patch.
             if (_designatorType == null) return null;
             _getSelectingSingleCell = AccessTools.PropertyGetter(_designatorType, "SelectingSingleCell");
             return AccessTools.Method(_designatorType, "SelectionLimitAllowsAdditionalThing");

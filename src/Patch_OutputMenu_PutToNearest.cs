@@ -99,6 +99,11 @@ namespace LimitlessSelectionCont
     {
         public static void Postfix(Bill __instance)
         {
+            LSC_BillExtData ext = LSC_BillExt.GetOrCreate(__instance);
+            Scribe_Values.Look(ref ext.putToMode, "lscPutToMode", LSC_PutToMode.Vanilla);
+            Scribe_Values.Look(ref ext.takeFromMode, "lscTakeFromMode", LSC_TakeFromMode.Any);
+            Scribe_Values.Look(ref ext.takeFromZoneId, "lscTakeFromZoneId", -1);
+            Scribe_Values.Look(ref ext.takeFromGroupId, "lscTakeFromGroupId", -1);
         }
     }
 }
