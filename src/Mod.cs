@@ -33,9 +33,7 @@ namespace LimitlessSelectionCont
             var list = new Listing_Standard();
             list.Begin(viewRect);
             list.Label("Selection limit (0 = unlimited)");
-            int val = Settings.maxSelection;
-            float sliderVal = list.Slider(val, 0f, 2000f);
-            Settings.maxSelection = Mathf.RoundToInt(sliderVal);
+            Settings.maxSelection = Mathf.RoundToInt(list.Slider(Settings.maxSelection, 0f, 2000f));
             list.GapLine();
             list.Label($"Current: {(Settings.maxSelection == 0 ? "Unlimited" : Settings.maxSelection.ToString())}");
             list.End();
