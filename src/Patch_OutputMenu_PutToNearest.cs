@@ -65,17 +65,7 @@ namespace LimitlessSelectionCont
 
             // Places the entry second, or first when the list is empty, since Min(1, 0) = 0.
             int insertAt = Math.Min(1, list.Count);
-            list.Insert(insertAt, new FloatMenuOption(
-                myLabel,
-                () => { ext.putToMode = LSC_PutToMode.NearestStorage; },
-                MenuOptionPriority.Default,
-                null,
-                null,
-                0f,
-                null,
-                null,
-                true,
-                0));
+            list.Insert(insertAt, new FloatMenuOption(myLabel, () => { ext.putToMode = LSC_PutToMode.NearestStorage; }));
 
             // Wraps every other option's action so that choosing it resets the mode to Vanilla
             // before running the original action. Options without an action are left alone.

@@ -169,8 +169,6 @@ namespace Verse
     }
 
     // The rest only lets the switched-off output-menu code compile.
-    public enum MenuOptionPriority { Default }
-
     public struct TaggedString
     {
         private string _text;
@@ -190,7 +188,7 @@ namespace Verse
         public string Label;
         public Action action;
 
-        public FloatMenuOption(string label, Action action, MenuOptionPriority priority, params object[] options)
+        public FloatMenuOption(string label, Action action)
         {
             Label = label;
             this.action = action;
